@@ -50,7 +50,9 @@ public class TextBoxController : MonoBehaviour
         }
         // Showing and then clearing puts the Twilight box and the Anon box into a known hidden
         // state, whatever they were in the scene. clearTextBoxes only hides a box whose flag is
-        // true, so this call makes sure Twilight's flag matches a visible box first.
+        // true, so showing Anon's box first makes its flag match a visible box, and showing
+        // Twilight's then hides Anon's and sets Twilight's flag.
+        setAnonSpeech("null");
         setTwilightSpeech("null");
         clearTextBoxes();
         // The flag starts false, so the first WaitUntil in FirstDialogue blocks until the player
