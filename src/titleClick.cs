@@ -40,6 +40,9 @@ public class titleClick : MonoBehaviour
     // when the background is clicked, launch fade to black and move to the next scene
     private void OnMouseDown()
     {
+        // the canvas shows only from the end of the fade in to the first click, so a click
+        // before or after that starts no fade
+        if (!titleCanvas.activeSelf) { return; }
         // hide canvas
         titleCanvas.SetActive(false);
         // fade out

@@ -43,6 +43,8 @@ public class GameTests
         Assert.InRange(game.music.volume, 0.01f, 0.79f);
         Assert.False(game.titleCanvas.activeSelf);
 
+        // A click before the canvas shows is not taken.
+        game.Input("");
         Engine.RunUntilIdle();
         Assert.Equal("[title] click to begin\nalpha 0  music 0.8\n", game.Screen().Replace("\r", ""));
     }
@@ -59,6 +61,10 @@ public class GameTests
         RunFor(1);
         Assert.InRange(fade.color.a, 0.01f, 0.99f);
         Assert.InRange(music.volume, 0.01f, 0.79f);
+        // A second click does not start the fade again.
+        float alpha = fade.color.a;
+        game.Input("");
+        Assert.Equal(alpha, fade.color.a);
         while (game.scene == 0) { Engine.Frame(); }
         Assert.Equal(1, fade.color.a);
         Assert.Equal(0, music.volume);
