@@ -14,7 +14,7 @@ public class titleClick : MonoBehaviour
     [SerializeField]
     private AudioSource music;
 
-    private float baseAVol;
+    private float baseMVol;
 
 
     // Start is called before the first frame update
@@ -24,7 +24,7 @@ public class titleClick : MonoBehaviour
         titleCanvas.SetActive(false);
         // Keeps the inspector volume as the target for FadeIn; volume starts at zero so the music
         // fades up from silence.
-        baseAVol = music.volume;
+        baseMVol = music.volume;
         music.volume = 0;
 
         // fade in
@@ -91,10 +91,10 @@ public class titleClick : MonoBehaviour
     {
         // make change to sprite transparency
         Color c = fadeSprite.color;
-        float ambV = music.volume;
+        float musicV = music.volume;
 
-        // Steps from zero toward baseAVol in twentieths, about two seconds at 0.1 s per step.
-        float delAmbV = baseAVol / 20.0f;
+        // Steps from zero toward baseMVol in twentieths, about two seconds at 0.1 s per step.
+        float delMusicV = baseMVol / 20.0f;
 
         // loop till alpha is 0
         for (float i = 1.0f; i > 0; i -= 0.05f)
@@ -105,8 +105,8 @@ public class titleClick : MonoBehaviour
             c.a = i;
             fadeSprite.color = c;
 
-            ambV += delAmbV;
-            music.volume = ambV;
+            musicV += delMusicV;
+            music.volume = musicV;
             // wait for next loop
             yield return new WaitForSeconds(0.1f);
         }
@@ -114,7 +114,7 @@ public class titleClick : MonoBehaviour
         c.a = 0;
         fadeSprite.color = c;
         // Float drift can leave the volume off the target, so it is set back to the stored level.
-        music.volume = baseAVol;
+        music.volume = baseMVol;
         yield return new WaitForSeconds(0.1f);
         // show canvas
         titleCanvas.SetActive(true);
